@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Harness
+{
+    /// <summary>
+    /// Drives Windows Forms under Xvfb: one UI thread with a message loop; handlers run on it as a
+    /// user's clicks would, and the harness answers the modal boxes and dialogs they open, through
+    /// the X server (xdotool), as a user does.
+    /// </summary>
+    public static class Ui
+    {
+        static readonly Control marshal = StartUiThread();
+
+        // The thread uses locals only: a static field would wait for this class's initializer.
+        static Control StartUiThread()
+        {
+            Control control = null;
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                control = new Control();
+                control.CreateControl();
+                IntPtr handle = control.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            return control;
+        }
+
+        public static T Get<T>(Func<T> f)
+        {
+            return (T)marshal.Invoke(f);
+        }
+
+        public static void Do(Action a)
+        {
+            marshal.Invoke(a);
+        }
+
+        /// <summary>Calls a form's own event handler, such as "mLoad_Click", as a click does.</summary>
+        public static void Click(object target, string handler)
+        {
+            MethodInfo m = target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            try
+            {
+                m.Invoke(target, new object[] { target, EventArgs.Empty });
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        /// <summary>
+        /// Runs an action on the UI thread and answers every modal window it opens until it
+        /// returns: a message box is read and closed with Return; any other dialog takes the next
+        /// answer: a string is typed into it (a file dialog) followed by Return, an Action is run
+        /// on the dialog form (on the UI thread, as a user's clicks). Returns the message texts.
+        /// </summary>
+        public static List<string> Run(Action action, params object[] answers)
+        {
+            var messages = new List<string>();
+            var pending = new Queue<object>(answers);
+            IAsyncResult run = marshal.BeginInvoke(action);
+            IAsyncResult onDialog = null;
+            Form answered = null;
+            var clock = Stopwatch.StartNew();
+            while (!run.IsCompleted)
+            {
+                if (clock.Elapsed.TotalSeconds > 60)
+                    throw new TimeoutException("UI action still running; messages: " + string.Join(" | ", messages));
+                Thread.Sleep(100);
+                Form top = Get(() => TopModal());
+                if (top == null)
+                    continue;
+                if (top.GetType().Name == "MessageBoxForm")
+                {
+                    messages.Add(Get(() => (string)top.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(top)));
+                    Press(top, "key", "Return");
+                    WaitGone(top);
+                    continue;
+                }
+                if (onDialog != null && !onDialog.IsCompleted)
+                    continue;
+                if (top == answered && onDialog == null)
+                    continue;
+                if (pending.Count == 0)
+                {
+                    Do(() => top.Close());
+                    throw new InvalidOperationException("no answer left for the dialog \"" + Get(() => top.Text) + "\"; messages: " + string.Join(" | ", messages));
+                }
+                object answer = pending.Dequeue();
+                answered = top;
+                onDialog = null;
+                var act = answer as Action<Form>;
+                if (act != null)
+                    onDialog = marshal.BeginInvoke((Action)(() => act(top)));
+                else
+                {
+                    Press(top, "type", "--delay", "10", (string)answer);
+                    Press(top, "key", "Return");
+                }
+            }
+            marshal.EndInvoke(run);
+            return messages;
+        }
+
+        static Form TopModal()
+        {
+            Form top = null;
+            foreach (Form f in Application.OpenForms)
+                if (f.Visible && f.Modal)
+                    top = f;
+            return top;
+        }
+
+        static void WaitGone(Form f)
+        {
+            for (int i = 0; i < 100 && Get(() => f.Visible); i++)
+                Thread.Sleep(50);
+        }
+
+        /// <summary>Focuses the form's window and sends it keys through the X server.</summary>
+        static void Press(Form f, params string[] keys)
+        {
+            string window = Get(() => f.Handle).ToInt64().ToString();
+            var args = new List<string> { "windowfocus", "--sync", window };
+            args.AddRange(keys);
+            var p = Process.Start(new ProcessStartInfo("xdotool", string.Join(" ", args.ConvertAll(Quote))) { UseShellExecute = false });
+            p.WaitForExit();
+        }
+
+        static string Quote(string s)
+        {
+            return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+        }
+    }
+}
