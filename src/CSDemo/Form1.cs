@@ -785,7 +785,7 @@ namespace CSDemo
 				myDiscTrackInfoArray[i].ulongEndSector =0;
 				myDiscTrackInfoArray[i].ulongStartSector =0;
 			}
-			if(Interface.Rec_GetTrackInfo(byTargetID,"",ref myDiscTrackInfoArray)!=1)
+			if(Interface.Rec_GetTrackInfo(byTargetID,"",myDiscTrackInfoArray)!=1)
 				return;
 			string sInfo="";
 			for(i=0;i<99;i++)

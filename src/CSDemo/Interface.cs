@@ -334,7 +334,7 @@ namespace CSDemo
         //
         //*********************************************************************
         [DllImport("RecLibNet.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int Rec_GetTrackInfo(byte DeviceId, string ImageFileName, [MarshalAs(UnmanagedType.LPArray)] ref DISCTRACK_INFO[] pDiscTrack_Info);
+        public static extern int Rec_GetTrackInfo(byte DeviceId, string ImageFileName, [MarshalAs(UnmanagedType.LPArray), In, Out] DISCTRACK_INFO[] pDiscTrack_Info);
         //*********************************************************************
         //
         // Rec_SaveAudioTrack   Save an Audio Track to Disc in the computer

@@ -4,8 +4,8 @@ using System.Windows.Forms.Design;
 namespace CSDemo
 {
 	/// <summary>
-	/// This class derives from FolderNameEditor so it can use the nested FolderBrowser dialog that
-	/// the editor exposes.
+	/// This class derives from FolderNameEditor; its nested FolderBrowser dialog is not
+	/// implemented on Mono (ShowDialog throws), so the Windows Forms FolderBrowserDialog is used.
 	/// </summary>
 	public class SelectFolder : FolderNameEditor
 	{
@@ -13,7 +13,7 @@ namespace CSDemo
 		/// A single dialog is created per instance and reused, so GetPath reads the same dialog
 		/// that ShowDlg displayed.
 		/// </summary>
-		FolderBrowser fDialog = new FolderBrowser();
+		FolderBrowserDialog fDialog = new FolderBrowserDialog();
 		
 		public SelectFolder()
 		{}
@@ -33,7 +33,7 @@ namespace CSDemo
 		/// </summary>
 		public string GetPath()
 		{
-			return fDialog.DirectoryPath;
+			return fDialog.SelectedPath;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using org.pritevo.csiow;
+using org.wayoda.csiow;
 
 namespace CsDemo
 {

@@ -8,8 +8,11 @@
  * settings file's folder). Each recorder's disc is that folder: its files are the disc's
  * files. A write-once disc whose last session was closed has a file "<folder>.closed" beside it.
  */
+#include <archive.h>
+#include <archive_entry.h>
 #include <ctype.h>
 #include <dirent.h>
+#include <fcntl.h>
 #include <errno.h>
 #include <limits.h>
 #include <pthread.h>
@@ -28,6 +31,16 @@
 #define CD_1X_KBS 176
 #define DVD_1X_KBS 1385
 #define AUDIO_SECTOR 2352
+#define DATA_SECTOR 2048
+#define CHUNK 65536
+
+/* What the write and copy calls return: 0, or why they failed. */
+#define ERR_NOT_READY 1
+#define ERR_NOT_WRITABLE 2
+#define ERR_NO_SPACE 3
+#define ERR_STOPPED 4
+#define ERR_IO 5
+#define ERR_NO_INPUT 6
 
 typedef struct {
 	char machine[64];
@@ -527,4 +540,651 @@ int Rec_GetAudioFileInfo(const char *file, unsigned *track_length, unsigned *sec
 	*sectors = (unsigned)((bytes + AUDIO_SECTOR - 1) / AUDIO_SECTOR);
 	snprintf(time_text, 64, "%02u:%02u", s / 60, s % 60);
 	return 1;
+}
+
+/* ---- the file queue of a data disc ---- */
+
+typedef struct {
+	char source[PATH_MAX];
+	char parent[PATH_MAX];
+} queued_file;
+
+static queued_file *queue;
+static int nqueue, queue_size;
+
+/* "\\", "\\docs\\" -> "", "docs" */
+static void disc_parent(char *out, size_t size, const char *parent)
+{
+	char *c;
+	while (parent && (*parent == '\\' || *parent == '/'))
+		parent++;
+	put_text(out, size, parent);
+	for (c = out; *c; c++)
+		if (*c == '\\')
+			*c = '/';
+	while (c > out && c[-1] == '/')
+		*--c = 0;
+}
+
+int Rec_AddFiles(const char *source, const char *parent, int is_mp3)
+{
+	(void)is_mp3;
+	if (!source || !exists(source))
+		return 0;
+	pthread_mutex_lock(&lock);
+	if (nqueue == queue_size) {
+		queue_size = queue_size ? 2 * queue_size : 16;
+		queue = realloc(queue, queue_size * sizeof(*queue));
+	}
+	put_text(queue[nqueue].source, PATH_MAX, source);
+	disc_parent(queue[nqueue].parent, PATH_MAX, parent);
+	nqueue++;
+	pthread_mutex_unlock(&lock);
+	return 1;
+}
+
+int Rec_DeleteFiles(const char *target, int is_folder)
+{
+	int i, rc = 0;
+	struct stat st;
+	pthread_mutex_lock(&lock);
+	for (i = 0; i < nqueue && !rc; i++) {
+		if (strcmp(queue[i].source, target) != 0 || stat(target, &st) != 0 || !S_ISDIR(st.st_mode) != !is_folder)
+			continue;
+		memmove(&queue[i], &queue[i + 1], (nqueue - i - 1) * sizeof(*queue));
+		nqueue--;
+		rc = 1;
+	}
+	pthread_mutex_unlock(&lock);
+	return rc;
+}
+
+int Rec_ClearFiles(void)
+{
+	pthread_mutex_lock(&lock);
+	nqueue = 0;
+	pthread_mutex_unlock(&lock);
+	return 1;
+}
+
+/* ---- writing: one write or copy at a time, at the recorder's write speed ---- */
+
+static pthread_mutex_t progress_lock = PTHREAD_MUTEX_INITIALIZER;
+static uint64_t write_total, write_done;
+static unsigned write_speed_kbs;
+static volatile int stop_requested;
+static char current_file[260];
+
+static void set_current_file(const char *name)
+{
+	pthread_mutex_lock(&progress_lock);
+	put_text(current_file, sizeof(current_file), name);
+	pthread_mutex_unlock(&progress_lock);
+}
+
+/* Counts bytes as written, at the recorder's speed; 0 once a stop was asked for. */
+static int written(size_t n)
+{
+	pthread_mutex_lock(&progress_lock);
+	write_done += n;
+	pthread_mutex_unlock(&progress_lock);
+	usleep((useconds_t)(n * 1000000ULL / (write_speed_kbs * KB)));
+	return !stop_requested;
+}
+
+static int progress_percent(void)
+{
+	int p;
+	pthread_mutex_lock(&progress_lock);
+	p = write_total ? (int)(write_done * 100 / write_total) : 0;
+	pthread_mutex_unlock(&progress_lock);
+	return p > 100 ? 100 : p;
+}
+
+/* Checks the recorder and the disc for a write of that many bytes and starts the count. */
+static int begin_write(int index, uint64_t bytes, recorder *rec)
+{
+	disc_state s;
+	pthread_mutex_lock(&lock);
+	if (index < 0 || recs[index].tray_open) {
+		pthread_mutex_unlock(&lock);
+		return ERR_NOT_READY;
+	}
+	*rec = recs[index];
+	pthread_mutex_unlock(&lock);
+	s = disc_of(rec);
+	if (!s.writable)
+		return ERR_NOT_WRITABLE;
+	if (bytes > s.remain_kb * KB)
+		return ERR_NO_SPACE;
+	pthread_mutex_lock(&progress_lock);
+	write_total = bytes;
+	write_done = 0;
+	write_speed_kbs = (is_cd_family(rec->type) ? 24 * CD_1X_KBS : 8 * DVD_1X_KBS);
+	stop_requested = 0;
+	current_file[0] = 0;
+	pthread_mutex_unlock(&progress_lock);
+	return 0;
+}
+
+/* Ends a write: a write-once disc is closed unless the session stays open. */
+static int end_write(int rc, const recorder *rec, int keep_open)
+{
+	char marker[PATH_MAX + 8];
+	FILE *f;
+	if (rc == 0 && stop_requested)
+		rc = ERR_STOPPED;
+	if (rc == 0 && !keep_open && !is_rewritable(rec->type)) {
+		closed_marker(rec, marker, sizeof(marker));
+		if ((f = fopen(marker, "w")))
+			fclose(f);
+	}
+	set_current_file("");
+	return rc;
+}
+
+static int make_dirs(const char *path)
+{
+	char p[PATH_MAX], *c;
+	put_text(p, sizeof(p), path);
+	for (c = p + 1; *c; c++)
+		if (*c == '/') {
+			*c = 0;
+			mkdir(p, 0755);
+			*c = '/';
+		}
+	return mkdir(p, 0755) == 0 || errno == EEXIST;
+}
+
+static uint64_t path_size(const char *path)
+{
+	struct stat st;
+	if (stat(path, &st) != 0)
+		return 0;
+	return S_ISDIR(st.st_mode) ? tree_size(path, NULL) : (uint64_t)st.st_size;
+}
+
+/* Copies a file or folder to dest (nothing is written on a test write). */
+static int copy_path(const char *src, const char *dest, int test)
+{
+	struct stat st;
+	if (stat(src, &st) != 0)
+		return ERR_IO;
+	if (S_ISDIR(st.st_mode)) {
+		DIR *d = opendir(src);
+		struct dirent *e;
+		int rc = 0;
+		if (!d || (!test && !make_dirs(dest))) {
+			if (d)
+				closedir(d);
+			return ERR_IO;
+		}
+		while (rc == 0 && (e = readdir(d))) {
+			char s[PATH_MAX], t[PATH_MAX];
+			if (!strcmp(e->d_name, ".") || !strcmp(e->d_name, ".."))
+				continue;
+			snprintf(s, sizeof(s), "%s/%s", src, e->d_name);
+			snprintf(t, sizeof(t), "%s/%s", dest, e->d_name);
+			rc = copy_path(s, t, test);
+		}
+		closedir(d);
+		return rc;
+	} else {
+		char buf[CHUNK];
+		size_t n;
+		int rc = 0;
+		FILE *in = fopen(src, "rb"), *out = NULL;
+		if (!in || (!test && !(out = fopen(dest, "wb")))) {
+			if (in)
+				fclose(in);
+			return ERR_IO;
+		}
+		set_current_file(src);
+		while (rc == 0 && (n = fread(buf, 1, sizeof(buf), in)) > 0) {
+			if (out && fwrite(buf, 1, n, out) != n)
+				rc = ERR_IO;
+			else if (!written(n))
+				rc = ERR_STOPPED;
+		}
+		fclose(in);
+		if (out && fclose(out) != 0)
+			rc = ERR_IO;
+		return rc;
+	}
+}
+
+static const char *base_name(const char *path)
+{
+	const char *slash = strrchr(path, '/');
+	return slash ? slash + 1 : path;
+}
+
+static int current_index(void)
+{
+	int i;
+	pthread_mutex_lock(&lock);
+	i = current;
+	pthread_mutex_unlock(&lock);
+	return i;
+}
+
+int Rec_WriteDataCDEx(const char *volume, int is_mp3, int test, int multi_session, int eject)
+{
+	recorder rec;
+	queued_file *files;
+	uint64_t bytes = 0;
+	int i, n, rc;
+	(void)volume; (void)is_mp3;
+	pthread_mutex_lock(&lock);
+	n = nqueue;
+	files = malloc((n + 1) * sizeof(*files));
+	memcpy(files, queue, n * sizeof(*files));
+	pthread_mutex_unlock(&lock);
+	for (i = 0; i < n; i++)
+		bytes += path_size(files[i].source);
+	rc = n == 0 ? ERR_NO_INPUT : begin_write(current_index(), bytes, &rec);
+	for (i = 0; rc == 0 && i < n; i++) {
+		char dest[PATH_MAX * 2 + 300];
+		snprintf(dest, sizeof(dest), "%s/%s%s%s", rec.folder, files[i].parent, *files[i].parent ? "/" : "", base_name(files[i].source));
+		if (!test)
+			make_dirs(rec.folder);
+		rc = copy_path(files[i].source, dest, test);
+	}
+	free(files);
+	if (rc == 0 || rc == ERR_STOPPED) {
+		rc = end_write(rc, &rec, multi_session || test);
+		if (eject) {
+			pthread_mutex_lock(&lock);
+			if (current >= 0)
+				recs[current].tray_open = 1;
+			pthread_mutex_unlock(&lock);
+		}
+	}
+	return rc;
+}
+
+int Rec_WriteDataCD(const char *volume, int is_mp3, int test)
+{
+	return Rec_WriteDataCDEx(volume, is_mp3, test, 0, 0);
+}
+
+static int is_track_file(const char *name)
+{
+	return strncmp(name, "Track", 5) == 0 && isdigit((unsigned char)name[5]) && isdigit((unsigned char)name[6]) &&
+		(!strcasecmp(name + 7, ".wav") || !strcasecmp(name + 7, ".mp3"));
+}
+
+static int name_order(const void *a, const void *b)
+{
+	return strcmp(*(char *const *)a, *(char *const *)b);
+}
+
+/* The audio track files of a disc, in track order; returns their count. */
+static int track_files(const char *folder, char names[99][16])
+{
+	DIR *d = opendir(folder);
+	struct dirent *e;
+	char *sorted[99];
+	int n = 0, i;
+	char found[99][16];
+	if (!d)
+		return 0;
+	while ((e = readdir(d)) && n < 99)
+		if (is_track_file(e->d_name)) {
+			put_text(found[n], 16, e->d_name);
+			sorted[n] = found[n];
+			n++;
+		}
+	closedir(d);
+	qsort(sorted, n, sizeof(*sorted), name_order);
+	for (i = 0; i < n; i++)
+		put_text(names[i], 16, sorted[i]);
+	return n;
+}
+
+/*
+ * Writes the files named in the callers' table (99 slots of 260 bytes, one name a slot; count
+ * < 0: every non-empty slot) into subdir of the disc, or as the next audio tracks.
+ */
+static int write_table(int test, int count, const char *names, const char *subdir, int audio)
+{
+	recorder rec;
+	char tracks[99][16];
+	uint64_t bytes = 0;
+	int i, rc, n = 0, next_track;
+	const char *files[99];
+	for (i = 0; i < 99 && (count < 0 || n < count); i++)
+		if (names[260 * i]) {
+			files[n] = names + 260 * i;
+			bytes += path_size(files[n++]);
+		}
+	rc = n == 0 ? ERR_NO_INPUT : begin_write(current_index(), bytes, &rec);
+	next_track = rc == 0 ? track_files(rec.folder, tracks) + 1 : 0;
+	for (i = 0; rc == 0 && i < n; i++) {
+		char dir[PATH_MAX + 20], dest[PATH_MAX + 300];
+		const char *dot = strrchr(files[i], '.');
+		snprintf(dir, sizeof(dir), "%s%s%s", rec.folder, audio ? "" : "/", audio ? "" : subdir);
+		if (audio)
+			snprintf(dest, sizeof(dest), "%s/Track%02d%s", dir, next_track++, dot && !strcasecmp(dot, ".mp3") ? ".mp3" : ".wav");
+		else
+			snprintf(dest, sizeof(dest), "%s/%s", dir, base_name(files[i]));
+		if (!test && !make_dirs(dir))
+			rc = ERR_IO;
+		if (rc == 0)
+			rc = copy_path(files[i], dest, test);
+	}
+	return rc == 0 || rc == ERR_STOPPED ? end_write(rc, &rec, test) : rc;
+}
+
+int Rec_WriteAudioCD(int test, const char *names)
+{
+	return write_table(test, -1, names, NULL, 1);
+}
+
+int Rec_WriteVideoCD(const char *volume, int count, const char *names)
+{
+	(void)volume;
+	return write_table(0, count, names, "MPEGAV", 0);
+}
+
+int Rec_WriteDVDVideo(const char *volume, int count, const char *names)
+{
+	(void)volume;
+	return write_table(0, count, names, "VIDEO_TS", 0);
+}
+
+/* Extracts a disc image (ISO 9660, or any format libarchive reads) into a folder. */
+static int extract_image(const char *image, const char *folder, int test)
+{
+	struct archive *a = archive_read_new();
+	struct archive_entry *entry;
+	int rc = 0, r;
+	archive_read_support_format_all(a);
+	archive_read_support_filter_all(a);
+	if (archive_read_open_filename(a, image, CHUNK) != ARCHIVE_OK) {
+		archive_read_free(a);
+		return ERR_IO;
+	}
+	while (rc == 0 && (r = archive_read_next_header(a, &entry)) == ARCHIVE_OK) {
+		char dest[PATH_MAX * 2];
+		const char *name = archive_entry_pathname(entry);
+		const void *buf;
+		size_t size;
+		la_int64_t offset;
+		FILE *out = NULL;
+		while (*name == '.' && name[1] == '/')
+			name += 2;
+		if (strstr(name, "..") || !*name || !strcmp(name, "."))
+			continue;
+		snprintf(dest, sizeof(dest), "%s/%s", folder, name);
+		if (archive_entry_filetype(entry) == AE_IFDIR) {
+			if (!test && !make_dirs(dest))
+				rc = ERR_IO;
+			continue;
+		}
+		if (archive_entry_filetype(entry) != AE_IFREG)
+			continue;
+		set_current_file(name);
+		if (!test) {
+			*strrchr(dest, '/') = 0;
+			make_dirs(dest);
+			dest[strlen(dest)] = '/';
+			if (!(out = fopen(dest, "wb")))
+				rc = ERR_IO;
+		}
+		while (rc == 0 && (r = archive_read_data_block(a, &buf, &size, &offset)) == ARCHIVE_OK) {
+			if (out && (fseek(out, (long)offset, SEEK_SET) != 0 || fwrite(buf, 1, size, out) != size))
+				rc = ERR_IO;
+			else if (!written(size))
+				rc = ERR_STOPPED;
+		}
+		if (rc == 0 && r != ARCHIVE_EOF)
+			rc = ERR_IO;
+		if (out && fclose(out) != 0)
+			rc = ERR_IO;
+	}
+	if (rc == 0 && r != ARCHIVE_EOF)
+		rc = ERR_IO;
+	archive_read_free(a);
+	return rc;
+}
+
+int Rec_WriteImageToCD(const char *image, int test)
+{
+	recorder rec;
+	int rc = exists(image) ? begin_write(current_index(), path_size(image), &rec) : ERR_NO_INPUT;
+	if (rc == 0 && !test)
+		make_dirs(rec.folder);
+	if (rc == 0)
+		rc = extract_image(image, rec.folder, test);
+	return rc == 0 || rc == ERR_STOPPED ? end_write(rc, &rec, test) : rc;
+}
+
+int Rec_WriteGetProgress(void)
+{
+	return progress_percent();
+}
+
+int Rec_WriteGetCurrBurnFileName(char *name)
+{
+	pthread_mutex_lock(&progress_lock);
+	put_text(name, 260, current_file);
+	pthread_mutex_unlock(&progress_lock);
+	return 1;
+}
+
+int Rec_StopWrite(void)
+{
+	stop_requested = 1;
+	return 1;
+}
+
+int Rec_WriteClose(void)
+{
+	return 1;
+}
+
+/* ---- tracks ---- */
+
+typedef struct {
+	int audio;
+	uint32_t start_sector, end_sector;
+} track_info;
+
+/* A local recorder by device ID (drive letter - 'A'); any other ID means the current one. */
+static int recorder_by_id(int id)
+{
+	char letter[2] = { (char)('A' + id), 0 };
+	int i = id >= 0 && id < 26 ? find_recorder("", letter) : -1;
+	return i >= 0 ? i : current;
+}
+
+static uint32_t track_sectors(const char *path)
+{
+	FILE *f = fopen(path, "rb");
+	uint64_t bytes = 0;
+	uint32_t rate;
+	double seconds;
+	if (!f)
+		return 0;
+	if (!wav_info(f, &bytes, &rate)) {
+		rewind(f);
+		bytes = mp3_seconds(f, &seconds) ? (uint64_t)(seconds * 44100 * 4) : 0;
+	}
+	fclose(f);
+	return (uint32_t)((bytes + AUDIO_SECTOR - 1) / AUDIO_SECTOR);
+}
+
+int Rec_GetTrackInfo(unsigned char device_id, const char *image, track_info *tracks)
+{
+	char names[99][16], path[PATH_MAX + 20], folder[PATH_MAX];
+	int i, n, index;
+	uint32_t sector = 0;
+	(void)image;
+	pthread_mutex_lock(&lock);
+	ensure_loaded();
+	index = recorder_by_id(device_id);
+	if (index < 0 || recs[index].tray_open) {
+		pthread_mutex_unlock(&lock);
+		return 0;
+	}
+	put_text(folder, sizeof(folder), recs[index].folder);
+	pthread_mutex_unlock(&lock);
+	n = track_files(folder, names);
+	for (i = 0; i < n; i++) {
+		snprintf(path, sizeof(path), "%s/%s", folder, names[i]);
+		tracks[i].audio = 1;
+		tracks[i].start_sector = sector;
+		sector += track_sectors(path);
+		tracks[i].end_sector = sector;
+	}
+	if (n == 0 && (sector = (uint32_t)((tree_size(folder, NULL) + DATA_SECTOR - 1) / DATA_SECTOR)) > 0) {
+		tracks[0].audio = 0;
+		tracks[0].start_sector = 0;
+		tracks[0].end_sector = sector;
+	}
+	return 1;
+}
+
+int Rec_SaveAudioTrack(unsigned char device_id, int track, const char *file)
+{
+	char names[99][16], path[PATH_MAX + 20];
+	int index, rc;
+	pthread_mutex_lock(&lock);
+	ensure_loaded();
+	index = recorder_by_id(device_id);
+	rc = index >= 0 && !recs[index].tray_open && track >= 0 && track < track_files(recs[index].folder, names);
+	if (rc)
+		snprintf(path, sizeof(path), "%s/%s", recs[index].folder, names[track]);
+	pthread_mutex_unlock(&lock);
+	if (!rc)
+		return 0;
+	write_speed_kbs = 48 * CD_1X_KBS;
+	stop_requested = 0;
+	return copy_path(path, file, 0) == 0;
+}
+
+/* ---- disc copy ---- */
+
+/* Writes a folder's tree into an ISO 9660 image. */
+static int add_to_image(struct archive *a, const char *root, const char *rel)
+{
+	char path[PATH_MAX * 2], sub[PATH_MAX * 2];
+	DIR *d;
+	struct dirent *e;
+	int rc = 0;
+	snprintf(path, sizeof(path), "%s/%s", root, rel);
+	if (!(d = opendir(path)))
+		return ERR_IO;
+	while (rc == 0 && (e = readdir(d))) {
+		struct stat st;
+		struct archive_entry *entry;
+		if (!strcmp(e->d_name, ".") || !strcmp(e->d_name, ".."))
+			continue;
+		snprintf(sub, sizeof(sub), "%s%s%s", rel, *rel ? "/" : "", e->d_name);
+		snprintf(path, sizeof(path), "%s/%s", root, sub);
+		if (stat(path, &st) != 0)
+			continue;
+		entry = archive_entry_new();
+		archive_entry_copy_stat(entry, &st);
+		archive_entry_set_pathname(entry, sub);
+		if (archive_write_header(a, entry) != ARCHIVE_OK)
+			rc = ERR_IO;
+		archive_entry_free(entry);
+		if (rc == 0 && S_ISDIR(st.st_mode))
+			rc = add_to_image(a, root, sub);
+		else if (rc == 0 && S_ISREG(st.st_mode)) {
+			char buf[CHUNK];
+			size_t n;
+			FILE *in = fopen(path, "rb");
+			set_current_file(sub);
+			while (rc == 0 && in && (n = fread(buf, 1, sizeof(buf), in)) > 0)
+				if (archive_write_data(a, buf, n) != (la_ssize_t)n)
+					rc = ERR_IO;
+				else if (!written(n))
+					rc = ERR_STOPPED;
+			if (!in)
+				rc = ERR_IO;
+			else
+				fclose(in);
+		}
+	}
+	closedir(d);
+	return rc;
+}
+
+static int copy_disc(int source, int target, const char *temp_file)
+{
+	recorder src, tar;
+	disc_state s;
+	uint64_t bytes;
+	int rc;
+	pthread_mutex_lock(&lock);
+	if (source < 0 || recs[source].tray_open) {
+		pthread_mutex_unlock(&lock);
+		return ERR_NOT_READY;
+	}
+	src = recs[source];
+	pthread_mutex_unlock(&lock);
+	s = disc_of(&src);
+	if (s.blank)
+		return ERR_NO_INPUT;
+	bytes = tree_size(src.folder, NULL);
+	if ((rc = begin_write(target, bytes, &tar)) != 0)
+		return rc;
+	if (temp_file) { /* the image is written, then read back onto the disc */
+		pthread_mutex_lock(&progress_lock);
+		write_total = 2 * bytes;
+		pthread_mutex_unlock(&progress_lock);
+	}
+	make_dirs(tar.folder);
+	if (!temp_file)
+		rc = copy_path(src.folder, tar.folder, 0);
+	else {
+		struct archive *a = archive_write_new();
+		archive_write_set_format_iso9660(a);
+		if (archive_write_open_filename(a, temp_file) != ARCHIVE_OK)
+			rc = ERR_IO;
+		else
+			rc = add_to_image(a, src.folder, "");
+		if (archive_write_close(a) != ARCHIVE_OK && rc == 0)
+			rc = ERR_IO;
+		archive_write_free(a);
+		if (rc == 0)
+			rc = extract_image(temp_file, tar.folder, 0);
+	}
+	return rc == 0 || rc == ERR_STOPPED ? end_write(rc, &tar, 0) : rc;
+}
+
+int Rec_CopyDisc(unsigned char source_id, unsigned char target_id, const char *temp_file)
+{
+	char s[2] = { (char)('A' + source_id), 0 }, t[2] = { (char)('A' + target_id), 0 };
+	int source, target;
+	pthread_mutex_lock(&lock);
+	source = find_recorder("", s);
+	target = find_recorder("", t);
+	pthread_mutex_unlock(&lock);
+	return copy_disc(source, target, temp_file);
+}
+
+int Rec_CopyDiscNet(const char *source_machine, const char *source_driver, int64_t source_port,
+		const char *target_machine, const char *target_driver, int64_t target_port, const char *temp_file)
+{
+	int source, target;
+	(void)source_port; (void)target_port;
+	pthread_mutex_lock(&lock);
+	source = find_recorder(source_machine, source_driver);
+	target = find_recorder(target_machine, target_driver);
+	pthread_mutex_unlock(&lock);
+	return copy_disc(source, target, temp_file);
+}
+
+int Rec_CopyDiscGetProgress(void)
+{
+	return progress_percent();
+}
+
+int Rec_CopyStop(void)
+{
+	return Rec_StopWrite();
 }

@@ -68,22 +68,30 @@ namespace Harness
         /// <summary>
         /// Runs an action on the UI thread and answers every modal window it opens until it
         /// returns: a message box is read and closed with Return; any other dialog takes the next
-        /// answer: a string is typed into it (a file dialog) followed by Return, an Action is run
-        /// on the dialog form (on the UI thread, as a user's clicks). Returns the message texts.
+        /// answer: a string is typed into it (a file dialog; a folder dialog's tree is opened at
+        /// it) followed by Return, an Action is run on the dialog form (on the UI thread, as a
+        /// user's clicks). A Predicate of the messages so far waits until it holds, as a user
+        /// waits for a write to end. Returns the message texts.
         /// </summary>
         public static List<string> Run(Action action, params object[] answers)
         {
             var messages = new List<string>();
             var pending = new Queue<object>(answers);
             IAsyncResult run = marshal.BeginInvoke(action);
-            IAsyncResult onDialog = null;
-            Form answered = null;
+            var busy = new Dictionary<Form, IAsyncResult>();
+            Form typedInto = null;
             var clock = Stopwatch.StartNew();
-            while (!run.IsCompleted)
+            while (!run.IsCompleted || (pending.Count > 0 && pending.Peek() is Predicate<List<string>>))
             {
                 if (clock.Elapsed.TotalSeconds > 60)
-                    throw new TimeoutException("UI action still running; messages: " + string.Join(" | ", messages));
+                {
+                    Do(() => { Form open = TopModal(); if (open != null) open.Close(); });
+                    throw new TimeoutException("UI action still running, " + pending.Count + " answers left; messages: " + string.Join(" | ", messages));
+                }
                 Thread.Sleep(100);
+                var wait = pending.Count > 0 ? pending.Peek() as Predicate<List<string>> : null;
+                if (wait != null && wait(messages))
+                    pending.Dequeue();
                 Form top = Get(() => TopModal());
                 if (top == null)
                     continue;
@@ -94,24 +102,21 @@ namespace Harness
                     WaitGone(top);
                     continue;
                 }
-                if (onDialog != null && !onDialog.IsCompleted)
+                IAsyncResult running;
+                if (wait != null || pending.Count == 0 || top == typedInto || (busy.TryGetValue(top, out running) && !running.IsCompleted))
                     continue;
-                if (top == answered && onDialog == null)
-                    continue;
-                if (pending.Count == 0)
-                {
-                    Do(() => top.Close());
-                    throw new InvalidOperationException("no answer left for the dialog \"" + Get(() => top.Text) + "\"; messages: " + string.Join(" | ", messages));
-                }
                 object answer = pending.Dequeue();
-                answered = top;
-                onDialog = null;
                 var act = answer as Action<Form>;
+                typedInto = act == null ? top : null;
                 if (act != null)
-                    onDialog = marshal.BeginInvoke((Action)(() => act(top)));
+                    busy[top] = marshal.BeginInvoke((Action)(() => act(top)));
                 else
                 {
-                    Press(top, "type", "--delay", "10", (string)answer);
+                    var tree = Get(() => Find(top, "FolderBrowserTreeView")) as TreeView;
+                    if (tree != null)
+                        Do(() => OpenFolder(tree, (string)answer));
+                    else
+                        Press(top, "type", "--delay", "10", (string)answer);
                     Press(top, "key", "Return");
                 }
             }
@@ -126,6 +131,36 @@ namespace Harness
                 if (f.Visible && f.Modal)
                     top = f;
             return top;
+        }
+
+        static Control Find(Control parent, string typeName)
+        {
+            foreach (Control c in parent.Controls)
+                if (c.GetType().Name == typeName)
+                    return c;
+            return null;
+        }
+
+        /// <summary>
+        /// Opens the folder browser's tree down to a folder under the home folder ("Personal"),
+        /// one node at a time, as a user clicks through it, and selects it.
+        /// </summary>
+        static void OpenFolder(TreeView tree, string path)
+        {
+            string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal).TrimEnd('/');
+            if (!path.StartsWith(home + "/"))
+                throw new ArgumentException("the folder browser reaches folders under " + home + " only: " + path);
+            TreeNode node = tree.Nodes[0];
+            foreach (string name in ("Personal/" + path.Substring(home.Length + 1)).Split('/'))
+            {
+                node.Expand();
+                TreeNode next = null;
+                foreach (TreeNode child in node.Nodes)
+                    if (child.Text == name)
+                        next = child;
+                node = next ?? throw new ArgumentException("no folder " + name + " under " + node.Text);
+            }
+            tree.SelectedNode = node;
         }
 
         static void WaitGone(Form f)
