@@ -147,10 +147,15 @@ namespace org.wayoda.csiow
 
     public static class IowManager
     {
+        /// <summary>One open() to close(): its own thread, events and running flag.</summary>
+        sealed class Session
+        {
+            public readonly BlockingCollection<Action> events = new BlockingCollection<Action>();
+            public volatile bool running = true;
+        }
+
         static readonly object gate = new object();
-        static BlockingCollection<Action> events;
-        static Thread thread;
-        static volatile bool running;
+        static Session session;
 
         public static IowError open(IowDeviceChangeListener listener, IowDeviceFilter filter)
         {
@@ -159,13 +164,10 @@ namespace org.wayoda.csiow
                 return new IowError("NO_DEVICE_LIST", "IOW_DEVICES names no device-list file");
             lock (gate)
             {
-                if (running)
+                if (session != null)
                     return IowError.OK;
-                running = true;
-                events = new BlockingCollection<Action>();
-                var queue = events;
-                thread = new Thread(() => Watch(list, listener, queue)) { IsBackground = true, Name = "CsIow" };
-                thread.Start();
+                var s = session = new Session();
+                new Thread(() => Watch(list, listener, s)) { IsBackground = true, Name = "CsIow" }.Start();
             }
             return IowError.OK;
         }
@@ -174,26 +176,30 @@ namespace org.wayoda.csiow
         public static void close()
         {
             lock (gate)
-                running = false;
+            {
+                if (session != null)
+                    session.running = false;
+                session = null;
+            }
         }
 
         internal static void Post(Action a)
         {
-            var queue = events;
-            if (queue != null)
-                queue.Add(a);
+            var s = session;
+            if (s != null)
+                s.events.Add(a);
         }
 
-        static void Watch(string list, IowDeviceChangeListener listener, BlockingCollection<Action> queue)
+        static void Watch(string list, IowDeviceChangeListener listener, Session s)
         {
             var boards = new Dictionary<string, IOWarrior>();
             DateTime nextLook = DateTime.MinValue;
-            while (running)
+            while (s.running)
             {
                 Action a;
-                if (queue.TryTake(out a, 100))
+                if (s.events.TryTake(out a, 100))
                 {
-                    if (running)
+                    if (s.running)
                         a();
                     continue;
                 }
@@ -202,7 +208,7 @@ namespace org.wayoda.csiow
                 nextLook = DateTime.Now.AddMilliseconds(500);
                 var now = ReadList(list);
                 foreach (var gone in new List<string>(boards.Keys))
-                    if (!now.Contains(gone) && running)
+                    if (!now.Contains(gone) && s.running)
                     {
                         IOWarrior iow = boards[gone];
                         iow.unplugged = true;
@@ -210,7 +216,7 @@ namespace org.wayoda.csiow
                         listener.deviceRemoved(iow);
                     }
                 foreach (string key in now)
-                    if (!boards.ContainsKey(key) && running)
+                    if (!boards.ContainsKey(key) && s.running)
                     {
                         string[] f = key.Split(' ');
                         var iow = new IOWarrior(f[0], int.Parse(f[1], NumberStyles.HexNumber));

@@ -171,7 +171,7 @@ namespace CSDemo.Tests
         }
 
         /// <summary>A PCM WAV file of CD audio (44.1 kHz, 16 bit, stereo).</summary>
-        public static void WriteWav(string path, int audioBytes, byte fill)
+        internal static void WriteWav(string path, int audioBytes, byte fill)
         {
             using (var w = new BinaryWriter(File.Create(path)))
             {

@@ -169,6 +169,13 @@ namespace Harness
                 Thread.Sleep(50);
         }
 
+        /// <summary>Focuses a control, then types the text into its window through the X server.</summary>
+        public static void Type(Control field, string text)
+        {
+            Form f = Get(() => { field.Focus(); return field.FindForm(); });
+            Press(f, "type", "--delay", "20", text);
+        }
+
         /// <summary>Focuses the form's window and sends it keys through the X server.</summary>
         static void Press(Form f, params string[] keys)
         {
