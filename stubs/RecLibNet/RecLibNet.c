@@ -408,26 +408,33 @@ int Rec_GetVendorProductStrings(char *vendor, char *product)
 	return rc;
 }
 
-/* Speeds in KB/s, as multiples of 1x of the disc's family. */
+/* Speeds in KB/s, as multiples of 1x of the disc's family, in the order Rec_GetCdSpeedsEx2
+ * gives them: current read, current write, maximum read, maximum write, minimum write, best write. */
+enum { CUR_READ, CUR_WRITE, MAX_READ, MAX_WRITE, MIN_WRITE, BEST_WRITE };
+
+static unsigned speed_kbs(int type, int which)
+{
+	static const unsigned cd[6] = { 48, 24, 48, 48, 4, 24 }, dvd[6] = { 16, 8, 16, 16, 2, 8 };
+	return is_cd_family(type) ? cd[which] * CD_1X_KBS : dvd[which] * DVD_1X_KBS;
+}
+
 int Rec_GetCdSpeedsEx2(unsigned *cur_read, unsigned *cur_write, unsigned *max_read,
 		unsigned *max_write, unsigned *min_write, unsigned *best_write)
 {
-	unsigned x;
+	int type;
 	pthread_mutex_lock(&lock);
 	if (current < 0) {
 		pthread_mutex_unlock(&lock);
 		return 0;
 	}
-	if (is_cd_family(recs[current].type)) {
-		x = CD_1X_KBS;
-		*cur_read = 48 * x; *cur_write = 24 * x; *max_read = 48 * x;
-		*max_write = 48 * x; *min_write = 4 * x; *best_write = 24 * x;
-	} else {
-		x = DVD_1X_KBS;
-		*cur_read = 16 * x; *cur_write = 8 * x; *max_read = 16 * x;
-		*max_write = 16 * x; *min_write = 2 * x; *best_write = 8 * x;
-	}
+	type = recs[current].type;
 	pthread_mutex_unlock(&lock);
+	*cur_read = speed_kbs(type, CUR_READ);
+	*cur_write = speed_kbs(type, CUR_WRITE);
+	*max_read = speed_kbs(type, MAX_READ);
+	*max_write = speed_kbs(type, MAX_WRITE);
+	*min_write = speed_kbs(type, MIN_WRITE);
+	*best_write = speed_kbs(type, BEST_WRITE);
 	return 1;
 }
 
@@ -660,7 +667,7 @@ static int begin_write(int index, uint64_t bytes, recorder *rec)
 	pthread_mutex_lock(&progress_lock);
 	write_total = bytes;
 	write_done = 0;
-	write_speed_kbs = (is_cd_family(rec->type) ? 24 * CD_1X_KBS : 8 * DVD_1X_KBS);
+	write_speed_kbs = speed_kbs(rec->type, CUR_WRITE);
 	stop_requested = 0;
 	current_file[0] = 0;
 	pthread_mutex_unlock(&progress_lock);
@@ -801,11 +808,6 @@ int Rec_WriteDataCDEx(const char *volume, int is_mp3, int test, int multi_sessio
 		}
 	}
 	return rc;
-}
-
-int Rec_WriteDataCD(const char *volume, int is_mp3, int test)
-{
-	return Rec_WriteDataCDEx(volume, is_mp3, test, 0, 0);
 }
 
 static int is_track_file(const char *name)
@@ -1049,18 +1051,23 @@ int Rec_GetTrackInfo(unsigned char device_id, const char *image, track_info *tra
 int Rec_SaveAudioTrack(unsigned char device_id, int track, const char *file)
 {
 	char names[99][16], path[PATH_MAX + 20];
-	int index, rc;
+	int index, rc, type = 0;
 	pthread_mutex_lock(&lock);
 	ensure_loaded();
 	index = recorder_by_id(device_id);
 	rc = index >= 0 && !recs[index].tray_open && track >= 0 && track < track_files(recs[index].folder, names);
-	if (rc)
+	if (rc) {
 		snprintf(path, sizeof(path), "%s/%s", recs[index].folder, names[track]);
+		type = recs[index].type;
+	}
 	pthread_mutex_unlock(&lock);
 	if (!rc)
 		return 0;
-	write_speed_kbs = 48 * CD_1X_KBS;
+	/* the track is read off the disc at the drive's read speed */
+	pthread_mutex_lock(&progress_lock);
+	write_speed_kbs = speed_kbs(type, CUR_READ);
 	stop_requested = 0;
+	pthread_mutex_unlock(&progress_lock);
 	return copy_path(path, file, 0) == 0;
 }
 
