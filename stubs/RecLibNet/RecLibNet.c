@@ -5,8 +5,10 @@
  * The recorders come from the settings file named by RECLIBNET_RECORDERS, one a line:
  *   machine|drive|port|vendor|product|disc type code|disc folder
  * (machine empty: a local drive; '#' starts a comment; a relative folder is taken from the
- * settings file's folder). Each recorder's disc is that folder: its files are the disc's
- * files. A write-once disc whose last session was closed has a file "<folder>.closed" beside it.
+ * settings file's folder). A network recorder is found by machine, drive and port, a local one
+ * by its drive. Each recorder's disc is that folder: its files are the disc's files, and a
+ * recorder cannot copy its disc onto itself. A write-once disc whose last session was closed
+ * has a file "<folder>.closed" beside it.
  */
 #include <archive.h>
 #include <archive_entry.h>
@@ -31,6 +33,7 @@
 #define CD_1X_KBS 176
 #define DVD_1X_KBS 1385
 #define AUDIO_SECTOR 2352
+#define CD_AUDIO_RATE 176400 /* bytes a second of CD audio: 44.1 kHz, 16 bit, stereo */
 #define DATA_SECTOR 2048
 #define CHUNK 65536
 
@@ -41,6 +44,7 @@
 #define ERR_STOPPED 4
 #define ERR_IO 5
 #define ERR_NO_INPUT 6
+#define ERR_SAME_RECORDER 7
 
 typedef struct {
 	char machine[64];
@@ -79,7 +83,7 @@ static char *trim(char *s)
 
 static int same_recorder(const recorder *a, const recorder *b)
 {
-	return a->drive == b->drive && strcasecmp(a->machine, b->machine) == 0;
+	return a->drive == b->drive && a->port == b->port && strcasecmp(a->machine, b->machine) == 0;
 }
 
 /* Reads the settings file again; tray states and the current recorder carry over while
@@ -152,8 +156,9 @@ static void ensure_loaded(void)
 		load_recorders();
 }
 
-/* The recorder on that machine (empty: a local one) with that drive ("E", "E:" or "E:\"). */
-static int find_recorder(const char *machine, const char *driver)
+/* The recorder on that machine and port (machine empty: a local one, whatever the port) with
+ * that drive ("E", "E:" or "E:\"). */
+static int find_recorder(const char *machine, const char *driver, int64_t port)
 {
 	int i;
 	char letter;
@@ -166,7 +171,8 @@ static int find_recorder(const char *machine, const char *driver)
 	if (driver[1] && driver[1] != ':')
 		return -1;
 	for (i = 0; i < nrecs; i++)
-		if (recs[i].drive == letter && strcasecmp(recs[i].machine, machine ? machine : "") == 0)
+		if (recs[i].drive == letter && strcasecmp(recs[i].machine, machine ? machine : "") == 0 &&
+				(!recs[i].machine[0] || recs[i].port == port))
 			return i;
 	return -1;
 }
@@ -287,11 +293,15 @@ static disc_state disc_of(const recorder *r)
 
 /* ---- recorders: listing and selection ---- */
 
+/* The port of the last Rec_GetNetRecorderNum, whose recorders Rec_GetNetRecorderInfo numbers. */
+static int64_t listed_port = -1;
+
 int Rec_GetNetRecorderNum(int64_t port)
 {
 	int i, n = 0;
 	pthread_mutex_lock(&lock);
 	load_recorders();
+	listed_port = port;
 	for (i = 0; i < nrecs; i++)
 		if (recs[i].machine[0] && recs[i].port == port)
 			n++;
@@ -299,7 +309,7 @@ int Rec_GetNetRecorderNum(int64_t port)
 	return n;
 }
 
-/* index runs from 1 over the network recorders, in the file's order. */
+/* index runs from 1 over the network recorders on the listed port, in the file's order. */
 int Rec_GetNetRecorderInfo(int index, char *machine, char *driver, char *product)
 {
 	int i, n = 0, rc = 0;
@@ -307,7 +317,7 @@ int Rec_GetNetRecorderInfo(int index, char *machine, char *driver, char *product
 	ensure_loaded();
 	for (i = 0; i < nrecs && !rc; i++) {
 		char letter[2] = { recs[i].drive, 0 };
-		if (!recs[i].machine[0] || ++n != index)
+		if (!recs[i].machine[0] || recs[i].port != listed_port || ++n != index)
 			continue;
 		put_text(machine, 32, recs[i].machine);
 		put_text(driver, 8, letter);
@@ -322,8 +332,7 @@ int Rec_SetNetDriverEx(const char *machine, const char *driver, int64_t port)
 {
 	int rc;
 	pthread_mutex_lock(&lock);
-	rc = machine && *machine && make_current(find_recorder(machine, driver));
-	(void)port;
+	rc = machine && *machine && make_current(find_recorder(machine, driver, port));
 	pthread_mutex_unlock(&lock);
 	return rc;
 }
@@ -338,7 +347,7 @@ int Rec_SetDriver(const char *name)
 	int rc;
 	char letter[2] = { name ? name[0] : 0, 0 };
 	pthread_mutex_lock(&lock);
-	rc = make_current(find_recorder("", letter));
+	rc = make_current(find_recorder("", letter, 0));
 	pthread_mutex_unlock(&lock);
 	return rc;
 }
@@ -522,26 +531,34 @@ static int mp3_seconds(FILE *f, double *seconds)
 	return 0;
 }
 
-int Rec_GetAudioFileInfo(const char *file, unsigned *track_length, unsigned *sectors, char *time_text)
+/* An audio file's length as CD audio, in bytes and seconds (a CD-format WAV keeps its data size). */
+static int cd_audio_length(const char *file, uint64_t *bytes, double *seconds)
 {
 	FILE *f = fopen(file, "rb");
-	uint64_t bytes = 0;
 	uint32_t rate;
-	double seconds;
-	unsigned s;
+	int rc;
 	if (!f)
 		return 0;
-	if (wav_info(f, &bytes, &rate)) {
-		seconds = (double)bytes / rate;
+	*bytes = 0;
+	if ((rc = wav_info(f, bytes, &rate))) {
+		*seconds = (double)*bytes / rate;
+		*bytes = *bytes * CD_AUDIO_RATE / rate;
 	} else {
 		rewind(f);
-		if (!mp3_seconds(f, &seconds)) {
-			fclose(f);
-			return 0;
-		}
-		bytes = (uint64_t)(seconds * 44100 * 4); /* as CD audio: 44.1 kHz, 16 bit, stereo */
+		if ((rc = mp3_seconds(f, seconds)))
+			*bytes = (uint64_t)(*seconds * CD_AUDIO_RATE);
 	}
 	fclose(f);
+	return rc;
+}
+
+int Rec_GetAudioFileInfo(const char *file, unsigned *track_length, unsigned *sectors, char *time_text)
+{
+	uint64_t bytes;
+	double seconds;
+	unsigned s;
+	if (!cd_audio_length(file, &bytes, &seconds))
+		return 0;
 	s = (unsigned)(seconds + 0.5);
 	*track_length = (unsigned)bytes;
 	*sectors = (unsigned)((bytes + AUDIO_SECTOR - 1) / AUDIO_SECTOR);
@@ -997,23 +1014,16 @@ typedef struct {
 static int recorder_by_id(int id)
 {
 	char letter[2] = { (char)('A' + id), 0 };
-	int i = id >= 0 && id < 26 ? find_recorder("", letter) : -1;
+	int i = id >= 0 && id < 26 ? find_recorder("", letter, 0) : -1;
 	return i >= 0 ? i : current;
 }
 
 static uint32_t track_sectors(const char *path)
 {
-	FILE *f = fopen(path, "rb");
-	uint64_t bytes = 0;
-	uint32_t rate;
+	uint64_t bytes;
 	double seconds;
-	if (!f)
+	if (!cd_audio_length(path, &bytes, &seconds))
 		return 0;
-	if (!wav_info(f, &bytes, &rate)) {
-		rewind(f);
-		bytes = mp3_seconds(f, &seconds) ? (uint64_t)(seconds * 44100 * 4) : 0;
-	}
-	fclose(f);
 	return (uint32_t)((bytes + AUDIO_SECTOR - 1) / AUDIO_SECTOR);
 }
 
@@ -1133,6 +1143,8 @@ static int copy_disc(int source, int target, const char *temp_file)
 	}
 	src = recs[source];
 	pthread_mutex_unlock(&lock);
+	if (source == target)
+		return ERR_SAME_RECORDER;
 	s = disc_of(&src);
 	if (s.blank)
 		return ERR_NO_INPUT;
@@ -1168,8 +1180,8 @@ int Rec_CopyDisc(unsigned char source_id, unsigned char target_id, const char *t
 	char s[2] = { (char)('A' + source_id), 0 }, t[2] = { (char)('A' + target_id), 0 };
 	int source, target;
 	pthread_mutex_lock(&lock);
-	source = find_recorder("", s);
-	target = find_recorder("", t);
+	source = find_recorder("", s, 0);
+	target = find_recorder("", t, 0);
 	pthread_mutex_unlock(&lock);
 	return copy_disc(source, target, temp_file);
 }
@@ -1178,10 +1190,9 @@ int Rec_CopyDiscNet(const char *source_machine, const char *source_driver, int64
 		const char *target_machine, const char *target_driver, int64_t target_port, const char *temp_file)
 {
 	int source, target;
-	(void)source_port; (void)target_port;
 	pthread_mutex_lock(&lock);
-	source = find_recorder(source_machine, source_driver);
-	target = find_recorder(target_machine, target_driver);
+	source = find_recorder(source_machine, source_driver, source_port);
+	target = find_recorder(target_machine, target_driver, target_port);
 	pthread_mutex_unlock(&lock);
 	return copy_disc(source, target, temp_file);
 }

@@ -18,7 +18,7 @@ namespace CSDemo.Tests
         [Fact]
         public void Start_lists_the_network_recorders_on_port_6660_and_makes_the_first_current()
         {
-            using (var r = new Recorders(Dvd, Cdr, "SRV3|G|7000|X|Other port|9", "|H|0|Y|Local|9"))
+            using (var r = new Recorders("SRV3|G|7000|X|Other port|9", Dvd, Cdr, "|H|0|Y|Local|9"))
             {
                 Assert.Empty(r.Start());
                 Assert.Equal(new object[] { "[SRV1] E: DVD RW DRU-810A {6660}", "[SRV2] F: PX-W4824A {6660}" },
@@ -48,24 +48,26 @@ namespace CSDemo.Tests
             }
         }
 
-        static Action<Form> Connect(string machine, string driver)
+        static Action<Form> Connect(string machine, string driver, string port = "6660")
         {
             return f =>
             {
                 Ui.Field<TextBox>(f, "txtMachineName").Text = machine;
                 Ui.Field<TextBox>(f, "txtRecorderDriver").Text = driver;
+                Ui.Field<TextBox>(f, "txtSocketPort").Text = port;
                 Ui.Click(f, "btnConnect_Click");
             };
         }
 
         [Fact]
-        public void Connecting_to_a_server_adds_its_recorder_and_a_wrong_or_empty_machine_adds_nothing()
+        public void Connecting_to_a_server_adds_its_recorder_and_a_wrong_machine_or_port_or_an_empty_machine_adds_nothing()
         {
             using (var r = new Recorders(Dvd, "SRV9|K|6660|LG|GH22|19"))
             {
                 r.Start();
                 Action<Form> cancel = f => f.Close();
                 Assert.Equal(new[] { "Connect to the net burning server failed!" }, r.Menu("mConnect_Click", Connect("NOSUCH", "E:"), cancel));
+                Assert.Equal(new[] { "Connect to the net burning server failed!" }, r.Menu("mConnect_Click", Connect("SRV9", "K:", "1234"), cancel));
                 Assert.Equal(new[] { "Please input the server machine name!" }, r.Menu("mConnect_Click", Connect(" ", "E:"), cancel));
                 Assert.Equal(2, Ui.Get(() => r.List.Items.Count));
 
@@ -170,13 +172,13 @@ namespace CSDemo.Tests
             }
         }
 
-        /// <summary>A PCM WAV file of CD audio (44.1 kHz, 16 bit, stereo).</summary>
-        internal static void WriteWav(string path, int audioBytes, byte fill)
+        /// <summary>A 16-bit PCM WAV file, by default of CD audio (44.1 kHz, stereo).</summary>
+        internal static void WriteWav(string path, int audioBytes, byte fill, short channels = 2, int rate = 44100)
         {
             using (var w = new BinaryWriter(File.Create(path)))
             {
                 w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + audioBytes); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-                w.Write(16); w.Write((short)1); w.Write((short)2); w.Write(44100); w.Write(176400); w.Write((short)4); w.Write((short)16);
+                w.Write(16); w.Write((short)1); w.Write(channels); w.Write(rate); w.Write(rate * channels * 2); w.Write((short)(channels * 2)); w.Write((short)16);
                 w.Write(Encoding.ASCII.GetBytes("data")); w.Write(audioBytes);
                 byte[] audio = new byte[audioBytes];
                 for (int i = 0; i < audioBytes; i++) audio[i] = (byte)(fill + i);
@@ -190,8 +192,9 @@ namespace CSDemo.Tests
             using (var r = new Recorders(Dvd))
             {
                 r.Start();
+                // 2 s at 22.05 kHz mono count as 2 s of CD audio.
                 string wav = Path.Combine(r.Dir, "two seconds.wav");
-                WriteWav(wav, 352800, 1);
+                WriteWav(wav, 88200, 1, 1, 22050);
                 Assert.Equal(new[] { "TrackLength=352800 SectorLength=150 TimeLength=00:02" }, r.Menu("mGetAudioFileInfo_Click", wav));
 
                 // 128 kbit/s MPEG-1 layer III: 160000 bytes of frames last 10 seconds.

@@ -43,7 +43,7 @@ namespace CSDemo.Tests
         static string[] RecordAudio(Recorders r)
         {
             string one = Path.Combine(r.Dir, "one.wav"), three = Path.Combine(r.Dir, "three.wav"), two = Path.Combine(r.Dir, "two.mp3");
-            DeviceMenuTests.WriteWav(one, 352800, 1);
+            DeviceMenuTests.WriteWav(one, 88200, 1, 1, 22050);
             DeviceMenuTests.WriteWav(three, 4704, 3);
             byte[] frames = new byte[16000];
             frames[0] = 0xFF; frames[1] = 0xFB; frames[2] = 0x90;
@@ -198,7 +198,7 @@ namespace CSDemo.Tests
         }
 
         [Fact]
-        public void A_disc_is_copied_from_the_picked_recorder_onto_the_current_one()
+        public void A_disc_is_copied_from_the_picked_recorder_onto_the_current_one_but_not_onto_itself()
         {
             using (var r = new Recorders(CdRw, "SRV2|F|6660|LG|DVD-ROM|16", "SRV3|G|6660|LG|CD-R|9"))
             {
@@ -206,13 +206,20 @@ namespace CSDemo.Tests
                 string source = r.Disc("SRV2", "F");
                 Make(source, "doc/a.txt", 1000);
                 Make(source, "b.bin", 90000);
-                Action<Form> copy = f =>
+                Func<int, string, Action<Form>> copyFrom = (index, temp) => f =>
                 {
-                    Ui.Field<ComboBox>(f, "cbSourceList").SelectedIndex = 1;
-                    Ui.Field<TextBox>(f, "txtTempFile").Text = Path.Combine(r.Dir, "copy.iso");
+                    Ui.Field<ComboBox>(f, "cbSourceList").SelectedIndex = index;
+                    Ui.Field<TextBox>(f, "txtTempFile").Text = temp;
                     Ui.Click(f, "btnCopy_Click");
                 };
+                Action<Form> copy = copyFrom(1, Path.Combine(r.Dir, "copy.iso"));
                 Predicate<List<string>> said = m => m.Count > 0;
+
+                // the source preselected is the current recorder itself: refused, its disc unchanged
+                byte[] own = File.ReadAllBytes(Make(r.Disc("SRV1", "E"), "b.bin", 500));
+                Assert.Equal(new[] { "Copy disc failed, error code 7" }, r.Menu("mCopydisc_Click", copyFrom(0, ""), said, close));
+                Assert.Equal(own, File.ReadAllBytes(Path.Combine(r.Disc("SRV1", "E"), "b.bin")));
+
                 Assert.Equal(new[] { "Copy disc over!" }, r.Menu("mCopydisc_Click", copy, said, close));
                 Assert.Equal(Files(source), Files(r.Disc("SRV1", "E")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(source, "b.bin")), File.ReadAllBytes(Path.Combine(r.Disc("SRV1", "E"), "b.bin")));
