@@ -92,8 +92,6 @@ namespace org.wayoda.csiow
                 pins[i] = 0xFF; // pins float high until driven low
         }
 
-        internal string Key { get { return kind + " " + serial.ToString("X"); } }
-
         /// <summary>Reports go to the listener, those the filter takes when one is given.</summary>
         public void addReportListener(IowReportListener listener, Predicate<IowReport> filter)
         {

@@ -354,28 +354,27 @@ int Rec_SetDriver(const char *name)
 
 /* ---- the current recorder ---- */
 
-int Rec_Load(void)
+/* Opens or closes the current recorder's tray. */
+static int set_tray(int open)
 {
 	int rc = 0;
 	pthread_mutex_lock(&lock);
 	if (current >= 0) {
-		recs[current].tray_open = 0;
+		recs[current].tray_open = open;
 		rc = 1;
 	}
 	pthread_mutex_unlock(&lock);
 	return rc;
 }
 
+int Rec_Load(void)
+{
+	return set_tray(0);
+}
+
 int Rec_Unload(void)
 {
-	int rc = 0;
-	pthread_mutex_lock(&lock);
-	if (current >= 0) {
-		recs[current].tray_open = 1;
-		rc = 1;
-	}
-	pthread_mutex_unlock(&lock);
-	return rc;
+	return set_tray(1);
 }
 
 int Rec_IsDeviceReady(void)
@@ -817,12 +816,8 @@ int Rec_WriteDataCDEx(const char *volume, int is_mp3, int test, int multi_sessio
 	free(files);
 	if (rc == 0 || rc == ERR_STOPPED) {
 		rc = end_write(rc, &rec, multi_session || test);
-		if (eject) {
-			pthread_mutex_lock(&lock);
-			if (current >= 0)
-				recs[current].tray_open = 1;
-			pthread_mutex_unlock(&lock);
-		}
+		if (eject)
+			set_tray(1);
 	}
 	return rc;
 }
