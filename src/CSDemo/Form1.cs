@@ -773,7 +773,9 @@ namespace CSDemo
 			string sName=cbDriverList.Text;
 			sName=sName.ToUpper();
 			// The target ID is the drive letter's offset from 'A'; for example, "E:..." gives 4.
-			// This assumes the first character of the entry is a drive letter.
+			// A network entry "[PC1] E: Writer {6660}" has its drive letter after the ']'.
+			if(sName.IndexOf("[")>=0)
+				sName=sName.Substring(sName.IndexOf("]")+1).Trim();
 			byte byTargetID=(byte)(sName[0]-0x41);
 			// The array holds 99 entries, the track limit of an audio CD. Entries are zeroed so
 			// that unused slots have equal start and end sectors.
@@ -835,8 +837,10 @@ namespace CSDemo
 
 			string sName=cbDriverList.Text;
 			sName=sName.ToUpper();
-			// The device ID is derived the same way as in mGetTrackInfo_Click, from the first
+			// The device ID is derived the same way as in mGetTrackInfo_Click, from the drive
 			// letter of the selected entry.
+			if(sName.IndexOf("[")>=0)
+				sName=sName.Substring(sName.IndexOf("]")+1).Trim();
 			byte byTargetID=(byte)(sName[0]-0x41);
 			FrmSaveAudioTrackToMp3 frmSaveAudioTrackToMp3=new FrmSaveAudioTrackToMp3();
 			frmSaveAudioTrackToMp3.m_DeviceID=byTargetID;

@@ -31,6 +31,7 @@ namespace CSDemo
 		public System.Windows.Forms.ComboBox m_cbTarDeviceList;
 		private string m_sSourceName = "";
 		private string m_sTempFile = "";
+		private Thread MyThread;
 
 		public FrmCopyDisc()
 		{
@@ -202,18 +203,20 @@ namespace CSDemo
 
 		private void btnCopy_Click( object sender, System.EventArgs e )
 		{
-			if( cbSourceList.SelectedIndex < 0 )
+			// A copy still running keeps both drives; a second click starts no other one.
+			if( cbSourceList.SelectedIndex < 0 || (MyThread != null && MyThread.IsAlive) )
 				return;
 			m_sSourceName = cbSourceList.Text;
 			m_sTempFile = txtTempFile.Text.Trim();
-			Thread MyThread = new Thread( new ThreadStart(CopyThread) );
+			MyThread = new Thread( new ThreadStart(CopyThread) );
 			MyThread.IsBackground = true;
 			MyThread.Start();
 		}
 
 		private void CopyThread()
 		{
-			timer1.Start();
+			// The timer is started and stopped on the UI thread, whose messages make it tick.
+			this.Invoke( new MethodInvoker( timer1.Start ) );
 			// The temporary image file goes to the library as NUL-terminated bytes, or null.
 			byte[] byTempFile = null;
 			if( m_sTempFile != "" )
@@ -246,9 +249,12 @@ namespace CSDemo
 				iResult = Interface.Rec_CopyDiscNet( sSourceMachineName, sSourceRecorderDriver, Int64.Parse(sSourceSocketPort),
 					m_sTargetMachineName, m_sTargetRecorderDriver, long.Parse(m_sTargetSocketPort), byTempFile );
 			}
-			timer1.Stop();
+			// A dialog closed meanwhile has nothing left to show.
+			if( !IsHandleCreated )
+				return;
 			this.Invoke( new MethodInvoker(delegate
 			{
+				timer1.Stop();
 				progressBar1.Value = Interface.Rec_CopyDiscGetProgress();
 				if( iResult == 0 )
 					MessageBox.Show( "Copy disc over!", "Info" );

@@ -26,6 +26,7 @@ namespace CSDemo
 		private System.Windows.Forms.ColumnHeader columnHeader3;
 		private System.Windows.Forms.Timer timer1;
 		private System.ComponentModel.IContainer components;
+		private Thread r_Thread;
 
 		public FrmRecordAudioCD()
 		{
@@ -211,6 +212,13 @@ namespace CSDemo
 			if ( dlg.ShowDialog() == DialogResult.Cancel ) 
 				return; 
 
+			// The burn's name table has 99 slots of 260 bytes, each name ending with a zero byte.
+			if (listFile.Items.Count >= 99 || Encoding.Default.GetByteCount(dlg.FileName) >= 260)
+			{
+				MessageBox.Show("At most 99 files, each name under 260 bytes, can be recorded!","Info");
+				return;
+			}
+
 			string path = dlg.FileName;
 			uint time = 0, size = 0;
 			// The library writes the tag text into this buffer; only the bytes before the first
@@ -249,9 +257,10 @@ namespace CSDemo
 		//刻录音乐光盘
 		private void btnWrite_Click(object sender, System.EventArgs e)
 		{
-			if (listFile.Items.Count == 0)  return;
+			// A burn still running keeps the drive; a second click starts no other one.
+			if (listFile.Items.Count == 0 || (r_Thread != null && r_Thread.IsAlive))  return;
 
-			Thread r_Thread = new Thread(new ThreadStart(BurningThread));
+			r_Thread = new Thread(new ThreadStart(BurningThread));
 			r_Thread.IsBackground = true; //background thread
 			r_Thread.Start();
 
@@ -264,23 +273,29 @@ namespace CSDemo
 			for(int i=0;i<99*260;i++)
 				data[i] = 0;
 
-			for(int i=0; i<listFile.Items.Count; i++)
+			// The list belongs to the UI thread, so the names are read there.
+			Invoke(new MethodInvoker(delegate
 			{
-				string strFile = listFile.Items[i].Text;
-				// Encodes with the system ANSI code page, the same one used to decode names read
-				// back from the library.
-				Encoding.Default.GetBytes(strFile, 0, strFile.Length, data, 260*i);
-			}
+				for(int i=0; i<listFile.Items.Count; i++)
+				{
+					string strFile = listFile.Items[i].Text;
+					// Encodes with the system ANSI code page, the same one used to decode names
+					// read back from the library.
+					Encoding.Default.GetBytes(strFile, 0, strFile.Length, data, 260*i);
+				}
+			}));
 
 
 			if (!Interface.JudgeDisc())  return;
 			
 			// Rec_WriteAudioCD blocks this thread until the burn ends, while the timer polls the
-			// current file and progress.
-			timer1.Start();
+			// current file and progress. The timer is started and stopped on the UI thread, whose
+			// messages make it tick.
+			Invoke(new MethodInvoker(timer1.Start));
 			Interface.Rec_WriteAudioCD(false, data);
 			Interface.Rec_WriteClose();
-			timer1.Stop();
+			if (IsHandleCreated)
+				Invoke(new MethodInvoker(timer1.Stop));
 
 			//unload library
 			Interface.Rec_Unload();

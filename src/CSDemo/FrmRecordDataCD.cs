@@ -28,6 +28,7 @@ namespace CSDemo
 		private System.Windows.Forms.Button btnStopWrite;
 		private System.Windows.Forms.Timer timer1;
 		private System.ComponentModel.IContainer components;
+		private Thread r_Thread;
 		[DllImport("kernel32", EntryPoint="DeleteFile")] public static extern uint DeleteFile(string name);
 
 		public FrmRecordDataCD()
@@ -295,9 +296,10 @@ namespace CSDemo
 		//刻录数据光盘
 		private void btnWriteDataCD_Click(object sender, System.EventArgs e)
 		{
-			if (listFile.Items.Count == 0)   return;
+			// A burn still running keeps the drive; a second click starts no other one.
+			if (listFile.Items.Count == 0 || (r_Thread != null && r_Thread.IsAlive))   return;
 
-			Thread r_Thread = new Thread(new ThreadStart(BurningThread));
+			r_Thread = new Thread(new ThreadStart(BurningThread));
 			r_Thread.IsBackground = true; //background thread
 			r_Thread.Start();
 
@@ -318,8 +320,10 @@ namespace CSDemo
 			
 			timer1.Stop();
 
-			// Closing fires FrmRecordDataCD_Closed, which clears the library's file set.
-			Close();
+			// Closing fires FrmRecordDataCD_Closed, which clears the library's file set. The form
+			// is closed on its own thread, unless it was closed already.
+			if (IsHandleCreated)
+				Invoke(new MethodInvoker(Close));
 		}
 
 		//停止刻录

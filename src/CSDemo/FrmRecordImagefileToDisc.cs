@@ -16,6 +16,8 @@ namespace CSDemo
 		private System.Windows.Forms.Button btnStopWrite;
 		private System.Windows.Forms.Timer timer1;
 		private System.ComponentModel.IContainer components;
+		private Thread MyThread;
+		private string m_sImageFile = "";
 	
 		public FrmRecordImagefileToDisc()
 		{
@@ -167,26 +169,31 @@ namespace CSDemo
   
 		private void btnWrite_Click( object sender, System.EventArgs e )
 		{
-			// The trimmed path is written back so the burn thread reads the same text that was
-			// checked.
+			// The trimmed path is written back, and that text is checked and handed to the burn
+			// thread.
 			txtFile.Text = txtFile.Text.Trim();
-			if( txtFile.Text.Length == 0 )
+			// A burn still running keeps the drive; a second click starts no other one.
+			if( txtFile.Text.Length == 0 || (MyThread != null && MyThread.IsAlive) )
 				return;
 
 			// Unlike the list forms, the disc is checked here on the UI thread before the worker
 			// starts.
 			if(!Interface.JudgeDisc())
 				return;
-			Thread MyThread = new Thread( new ThreadStart(BurningThread) );
+			// The text box belongs to the UI thread; the burn thread takes the name from here.
+			m_sImageFile = txtFile.Text;
+			MyThread = new Thread( new ThreadStart(BurningThread) );
 			MyThread.IsBackground = true;
 			MyThread.Start();
 		}
 		private void BurningThread()
 		{
-			timer1.Start();
-			Interface.Rec_WriteImageToCD( this.txtFile.Text, false );
+			// The timer is started and stopped on the UI thread, whose messages make it tick.
+			Invoke( new MethodInvoker( timer1.Start ) );
+			Interface.Rec_WriteImageToCD( m_sImageFile, false );
 			Interface.Rec_WriteClose();
-			timer1.Stop();
+			if( IsHandleCreated )
+				Invoke( new MethodInvoker( timer1.Stop ) );
 			// Rec_Unload runs only after the write and close calls have returned.
 			Interface.Rec_Unload();
 		}

@@ -19,6 +19,7 @@ namespace CSDemo
 		private System.Windows.Forms.Button btnAddFile;
 		private System.Windows.Forms.ListView listFile;
 		private System.ComponentModel.IContainer components;
+		private Thread MyThread;
 	
 		public FrmRecordVideoCD()
 		{
@@ -185,6 +186,12 @@ namespace CSDemo
 			fileDlg.Filter = "mpeg files (*.mpeg)|*.mpeg";
 			if( fileDlg.ShowDialog() == DialogResult.Cancel )
 				return;
+			// The burn's name table has 99 slots of 260 bytes, each name ending with a zero byte.
+			if( listFile.Items.Count >= 99 || System.Text.Encoding.Default.GetByteCount( fileDlg.FileName ) >= 260 )
+			{
+				MessageBox.Show( "At most 99 files, each name under 260 bytes, can be recorded!", "Info" );
+				return;
+			}
 
 			System.Windows.Forms.ListViewItem item = new ListViewItem();
 			item.Text = fileDlg.FileName;
@@ -217,30 +224,39 @@ namespace CSDemo
 			for( int i=0; i<25740; i++ )
 				ptr[i]=0;
 
-			for( int i=0; i<listFile.Items.Count; i++ )
+			// The list belongs to the UI thread, so the names and their count are read there.
+			int iCount = 0;
+			Invoke( new MethodInvoker( delegate
 			{
-				string s = listFile.Items[i].Text;
-				System.Text.Encoding.Default.GetBytes( s, 0, s.Length, ptr, 260*i );
-			}            
+				iCount = listFile.Items.Count;
+				for( int i=0; i<iCount; i++ )
+				{
+					string s = listFile.Items[i].Text;
+					System.Text.Encoding.Default.GetBytes( s, 0, s.Length, ptr, 260*i );
+				}
+			} ) );
 			
 			// The disc is checked after the table is filled. A failed check returns before the
 			// timer, write and unload calls.
 			if(!Interface.JudgeDisc())
 				return;
 
-			timer1.Start();
-			Interface.Rec_WriteVideoCD( "TestVCD", listFile.Items.Count, ptr );
+			// The timer is started and stopped on the UI thread, whose messages make it tick.
+			Invoke( new MethodInvoker( timer1.Start ) );
+			Interface.Rec_WriteVideoCD( "TestVCD", iCount, ptr );
 			Interface.Rec_WriteClose();
-			timer1.Stop();
+			if( IsHandleCreated )
+				Invoke( new MethodInvoker( timer1.Stop ) );
 
 			Interface.Rec_Unload();
 		}
 
 		private void btnWrite_Click( object sender, System.EventArgs e )
 		{
-			if( listFile.Items.Count == 0 )
+			// A burn still running keeps the drive; a second click starts no other one.
+			if( listFile.Items.Count == 0 || (MyThread != null && MyThread.IsAlive) )
 				return;
-			Thread MyThread = new Thread( new ThreadStart(BurningThread) );
+			MyThread = new Thread( new ThreadStart(BurningThread) );
 			// A background thread means an unfinished burn does not stop the process from exiting.
 			MyThread.IsBackground = true;
 			MyThread.Start();

@@ -98,22 +98,24 @@ namespace CSDemo
 
 		private void btnSave_Click( object sender, System.EventArgs e )
 		{
-			// Only an empty box is rejected here. Text that is not a whole number makes int.Parse
-			// throw FormatException.
-			if( txtIndex.Text == "")
+			// An empty box, or text that is not a whole number, is rejected here.
+			int iTrack;
+			if( !int.TryParse(txtIndex.Text, out iTrack) )
 			{
 				System.Windows.Forms.MessageBox.Show("Please input the track number!","Info");
 				return;
 			}
-			System.Windows.Forms.SaveFileDialog fileDlg = 
-				new System.Windows.Forms.SaveFileDialog();
-			// One filter covers both formats, and the chosen name is passed on unchanged.
-			fileDlg.Filter = "mp3 or wave file (*.mp3, *.wav)|*.mp3;*.wav";
-			if( fileDlg.ShowDialog() == DialogResult.Cancel )
-				return;
+			using( System.Windows.Forms.SaveFileDialog fileDlg = 
+				new System.Windows.Forms.SaveFileDialog() )
+			{
+				// One filter covers both formats, and the chosen name is passed on unchanged.
+				fileDlg.Filter = "mp3 or wave file (*.mp3, *.wav)|*.mp3;*.wav";
+				if( fileDlg.ShowDialog() == DialogResult.Cancel )
+					return;
 
-			string strFile = fileDlg.FileName;
-			Interface.Rec_SaveAudioTrack(m_DeviceID, int.Parse(txtIndex.Text), strFile); 
+				string strFile = fileDlg.FileName;
+				Interface.Rec_SaveAudioTrack(m_DeviceID, iTrack, strFile); 
+			}
 		}
 	}
 }

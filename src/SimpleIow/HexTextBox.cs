@@ -52,7 +52,7 @@ namespace CsDemo
         {
             InitializeComponent();
             tb.Text = "00";
-            // Two digits keep every value within 0x00..0xFF, so byte.Parse in getHexValue cannot
+            // Two digits keep every value within 0x00..0xFF, so byte.TryParse in getHexValue cannot
             // overflow.
             tb.MaxLength = 2;
             tb.KeyPress += new KeyPressEventHandler(this.tb_KeyPress);
@@ -62,9 +62,12 @@ namespace CsDemo
 
         protected void tb_KeyUp(object sender, KeyEventArgs e)
         {
+            // KeyDown comes before KeyPress, so a swallowed character must not hold back the
+            // next key's KeyDown (Delete, the arrows).
+            validKey = true;
         }
 
-        private bool validKey;
+        private bool validKey = true;
 
         /// <summary>
         /// Allows only 0-9, A-F and Backspace, and upper-cases letters so the field shows "AB"
@@ -97,18 +100,20 @@ namespace CsDemo
         }
 
         /// <summary>
-        /// An empty field counts as zero and is written back as "00". Otherwise the text is read as
-        /// hex, so "A" gives 0x0A and "FF" gives 255.
+        /// An empty field, or text that is not hex (pasted past the key filter), counts as zero and
+        /// is written back as "00". Otherwise the text is read as hex, so "A" gives 0x0A and "FF"
+        /// gives 255.
         /// </summary>
         public byte getHexValue()
         {
-            if (tb.Text == null || tb.Text.Equals(""))
+            byte value;
+            if (tb.Text == null || !byte.TryParse(tb.Text, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
             {
                 tb.Text = "00";
                 return 0x00;
             }
             else
-                return byte.Parse(tb.Text, NumberStyles.AllowHexSpecifier);
+                return value;
         }
 
         /// <summary>

@@ -1005,12 +1005,16 @@ typedef struct {
 	uint32_t start_sector, end_sector;
 } track_info;
 
-/* A local recorder by device ID (drive letter - 'A'); any other ID means the current one. */
+/* A recorder by device ID (drive letter - 'A'): the current one if its drive has that letter,
+ * else the local drive of that letter; none for any other ID. */
 static int recorder_by_id(int id)
 {
 	char letter[2] = { (char)('A' + id), 0 };
-	int i = id >= 0 && id < 26 ? find_recorder("", letter, 0) : -1;
-	return i >= 0 ? i : current;
+	if (id < 0 || id >= 26)
+		return -1;
+	if (current >= 0 && recs[current].drive == letter[0])
+		return current;
+	return find_recorder("", letter, 0);
 }
 
 static uint32_t track_sectors(const char *path)

@@ -92,7 +92,9 @@ namespace CSDemo.Tests
                 Action<Form> save = f => { Ui.Field<TextBox>(f, "txtIndex").Text = "1"; Ui.Click(f, "btnSave_Click"); };
                 Assert.Empty(r.Menu("mSaveAudioTrack_Click", save, saved, close));
                 Assert.Equal(File.ReadAllBytes(sources[1]), File.ReadAllBytes(saved));
-                Assert.Equal(new[] { "Please input the track number!" }, r.Menu("mSaveAudioTrack_Click", Click("btnSave_Click"), close));
+                Action<Form> notANumber = f => { Ui.Field<TextBox>(f, "txtIndex").Text = "one"; Ui.Click(f, "btnSave_Click"); };
+                Assert.Equal(new[] { "Please input the track number!", "Please input the track number!" },
+                    r.Menu("mSaveAudioTrack_Click", Click("btnSave_Click"), notANumber, close));
             }
         }
 
@@ -109,9 +111,19 @@ namespace CSDemo.Tests
                 string folder = Path.Combine(home, "photos");
                 Make(folder, "a/b.jpg", 5000);
                 Action<Form> delete = f => { Ui.Field<ListView>(f, "listFile").Items[2].Selected = true; Ui.Click(f, "btnDeletefile_Click"); };
-                Assert.Empty(r.Menu("mRecordDataCD_Click", Click("btnAddFile_Click"), cleared, Click("btnClearFile_Click"),
-                    Click("btnAddFile_Click"), kept, Click("btnAddfolder_Click"), folder, Click("btnAddFile_Click"), deleted, delete,
-                    Click("btnWriteDataCD_Click"), written));
+                // As under a debugger, a window's handle touched from another thread throws: the
+                // form closes itself after the write, from its own thread.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    Assert.Empty(r.Menu("mRecordDataCD_Click", Click("btnAddFile_Click"), cleared, Click("btnClearFile_Click"),
+                        Click("btnAddFile_Click"), kept, Click("btnAddfolder_Click"), folder, Click("btnAddFile_Click"), deleted, delete,
+                        Click("btnWriteDataCD_Click"), written));
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
                 Assert.Equal(new[] { "kept.txt", "photos/a/b.jpg" }, Files(r.Disc("SRV1", "E")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "a/b.jpg")), File.ReadAllBytes(Path.Combine(r.Disc("SRV1", "E"), "photos/a/b.jpg")));
                 Assert.Equal(new[] { "IsDeviceReady=0" }, r.Menu("mIsDeviceReady_Click"));
