@@ -220,21 +220,21 @@ namespace CSDemo
 			}
 
 			string path = dlg.FileName;
-			uint time = 0, size = 0;
-			// The library writes the tag text into this buffer; only the bytes before the first
-			// zero are shown.
-			byte[] id3 = new byte[64];
+			uint trackLength = 0, sectorLength = 0;
+			// The library writes the time text ("mm:ss") into this buffer; only the bytes before
+			// the first zero are shown.
+			byte[] timeLength = new byte[64];
 			// Any result other than 1 leaves the list unchanged.
-			if (Interface.Rec_GetAudioFileInfo(path, ref time, ref size, id3) != 1)  
+			if (Interface.Rec_GetAudioFileInfo(path, ref trackLength, ref sectorLength, timeLength) != 1)  
 				return;
 			
-			string strHint = Encoding.Default.GetString(id3);
-			strHint = strHint.Substring(0, strHint.IndexOf("\0"));
+			string strTimeLength = Encoding.Default.GetString(timeLength);
+			strTimeLength = strTimeLength.Substring(0, strTimeLength.IndexOf("\0"));
 
 			ListViewItem viewItem = new ListViewItem();
 			viewItem.Text = dlg.FileName;
-			viewItem.SubItems.Add(strHint);
-			viewItem.SubItems.Add(time.ToString());
+			viewItem.SubItems.Add(strTimeLength);
+			viewItem.SubItems.Add(trackLength.ToString());
 
 			listFile.Items.Add(viewItem);	
 		}
