@@ -776,7 +776,7 @@ namespace CSDemo
 			// A network entry "[PC1] E: Writer {6660}" has its drive letter after the ']'.
 			if(sName.IndexOf("[")>=0)
 				sName=sName.Substring(sName.IndexOf("]")+1).Trim();
-			byte byTargetID=(byte)(sName[0]-0x41);
+			byte byTargetID=(byte)(sName[0]-'A');
 			// The array holds 99 entries, the track limit of an audio CD. Entries are zeroed so
 			// that unused slots have equal start and end sectors.
 			DISCTRACK_INFO [] myDiscTrackInfoArray=new DISCTRACK_INFO[99];
@@ -841,7 +841,7 @@ namespace CSDemo
 			// letter of the selected entry.
 			if(sName.IndexOf("[")>=0)
 				sName=sName.Substring(sName.IndexOf("]")+1).Trim();
-			byte byTargetID=(byte)(sName[0]-0x41);
+			byte byTargetID=(byte)(sName[0]-'A');
 			FrmSaveAudioTrackToMp3 frmSaveAudioTrackToMp3=new FrmSaveAudioTrackToMp3();
 			frmSaveAudioTrackToMp3.m_DeviceID=byTargetID;
 			frmSaveAudioTrackToMp3.ShowDialog();

@@ -224,8 +224,8 @@ namespace CSDemo
 			int iResult;
 			if( m_sSourceName.IndexOf("[") < 0 && m_sTargetMachineName == "" )//both local
 			{
-				byte bySourceID = (byte)(m_sSourceName.ToUpper()[0] - 0x41);
-				byte byTargetID = (byte)(m_sTargetRecorderDriver.ToUpper()[0] - 0x41);
+				byte bySourceID = (byte)(m_sSourceName.ToUpper()[0] - 'A');
+				byte byTargetID = (byte)(m_sTargetRecorderDriver.ToUpper()[0] - 'A');
 				iResult = Interface.Rec_CopyDisc( bySourceID, byTargetID, byTempFile );
 			}
 			else

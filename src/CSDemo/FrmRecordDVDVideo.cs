@@ -215,12 +215,12 @@ namespace CSDemo
 
 		private void BurningThread()
 		{
-			// Holds up to 99 file names in fixed 260-byte slots, since 25740 / 260 = 99. The file
-			// at list index i starts at byte 260*i, so the third file starts at byte 520.
-			byte[] ptr = new byte[25740];
+			// Holds up to 99 file names in fixed 260-byte slots. The file at list index i starts
+			// at byte 260*i, so the third file starts at byte 520.
+			byte[] ptr = new byte[99*260];
 
 			// The zero bytes left after each name mark where it ends inside its slot.
-			for( int i=0; i<25740; i++ )
+			for( int i=0; i<99*260; i++ )
 				ptr[i]=0;
 
 			// The list belongs to the UI thread, so the names and their count are read there.

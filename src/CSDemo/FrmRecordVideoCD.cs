@@ -216,12 +216,12 @@ namespace CSDemo
 
 		private void BurningThread()
 		{
-			// Fixed table of 99 slots of 260 bytes each (99 * 260 = 25740). File i is copied to
+			// Fixed table of 99 slots of 260 bytes each. File i is copied to
 			// offset 260*i, so the second file starts at byte 260.
-			byte[] ptr = new byte[25740];
+			byte[] ptr = new byte[99*260];
 
 			// The zeros after each name mark where it ends in its slot.
-			for( int i=0; i<25740; i++ )
+			for( int i=0; i<99*260; i++ )
 				ptr[i]=0;
 
 			// The list belongs to the UI thread, so the names and their count are read there.
