@@ -237,8 +237,8 @@ namespace CSDemo
         [DllImport("RecLibNet.dll")]
         public static extern int Rec_WriteUDFDataCD(string VolumeName, bool IsTestWrite);
         /// <summary>
-        /// Declared with no arguments and returns an int like the other Rec_ calls. Nothing in the
-        /// shown code calls it.
+        /// Declared with no arguments and returns an int like the other Rec_ calls. Each burn
+        /// thread calls it after its write call returns.
         /// </summary>
         [DllImport("RecLibNet.dll")]
         public static extern int Rec_WriteClose();
