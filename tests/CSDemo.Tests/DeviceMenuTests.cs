@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CSDemo.Tests
 {
-    /// <summary>Jobs A1-A11, A20, A21: the start, the recorder list and the Device and Help menus.</summary>
+    /// <summary>The start, the recorder list and the Device and Help menus.</summary>
     public class DeviceMenuTests
     {
         const string Dvd = "SRV1|E|6660|SONY|DVD RW DRU-810A|26";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CSDemo.Tests
 {
-    /// <summary>Jobs A12-A19: the Record menu's forms, track info, saving a track and disc copy.</summary>
+    /// <summary>The Record menu's forms, track info, saving a track and disc copy.</summary>
     public class RecordTests
     {
         const string CdRw = "SRV1|E|6660|SONY|CD-RW|10";

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SimpleIow.Tests
 {
-    /// <summary>Jobs B1-B4: SimpleIow started as Program starts it, on the CsIow stand-in's boards.</summary>
+    /// <summary>SimpleIow started as Program starts it, on the CsIow stand-in's boards.</summary>
     public sealed class SimpleIowTests : IDisposable
     {
         readonly string devices = Path.GetTempFileName();

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WsNetSendLib.Tests
 {
-    /// <summary>Jobs C1, C2: WsNetSend's imports on the wsnslib stand-in.</summary>
+    /// <summary>WsNetSend's imports on the wsnslib stand-in.</summary>
     public class WsNetSendTests
     {
         readonly List<string> received = new List<string>();
