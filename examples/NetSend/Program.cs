@@ -12,8 +12,7 @@ namespace NetSend
     class Program
     {
         // Kept referenced while the library may call back.
-        static readonly CallbackNewMsg onUnicast = OnMessage;
-        static readonly CallbackNewMsg onBroadcast = OnMessage;
+        static readonly CallbackNewMsg onMessage = OnMessage;
         static readonly ManualResetEvent received = new ManualResetEvent(false);
 
         static void OnMessage(string from, string to, string msg)
@@ -43,7 +42,7 @@ namespace NetSend
 
             Show("NetsendUnicastInitialize", WsNetSend.NetsendUnicastInitialize());
             Show("NetsendUnicastAddName " + name, WsNetSend.NetsendUnicastAddName(name));
-            Show("NetsendUnicastSetOnNewMsg", WsNetSend.NetsendUnicastSetOnNewMsg(onUnicast));
+            Show("NetsendUnicastSetOnNewMsg", WsNetSend.NetsendUnicastSetOnNewMsg(onMessage));
             Show("NetsendUnicastActivate", WsNetSend.NetsendUnicastActivate());
             Show("NetsendUnicastGetState", WsNetSend.NetsendUnicastGetState(name, ref state));
             Console.WriteLine("state: " + (state == WsNetSend.WSNS_STATE_ACTIVE ? "ACTIVE" : state.ToString()));
@@ -52,7 +51,7 @@ namespace NetSend
 
             received.Reset();
             Show("NetsendBroadcastInitialize", WsNetSend.NetsendBroadcastInitialize());
-            Show("NetsendBroadcastSetOnNewMsg", WsNetSend.NetsendBroadcastSetOnNewMsg(onBroadcast));
+            Show("NetsendBroadcastSetOnNewMsg", WsNetSend.NetsendBroadcastSetOnNewMsg(onMessage));
             Show("NetsendBroadcastActivate", WsNetSend.NetsendBroadcastActivate());
             Show("NetsendBroadcastSendMsg", WsNetSend.NetsendBroadcastSendMsg("*", "Hello everybody"));
             received.WaitOne(2000);

@@ -806,11 +806,11 @@ int Rec_WriteDataCDEx(const char *volume, int is_mp3, int test, int multi_sessio
 	for (i = 0; i < n; i++)
 		bytes += path_size(files[i].source);
 	rc = n == 0 ? ERR_NO_INPUT : begin_write(current_index(), bytes, &rec);
+	if (rc == 0 && !test)
+		make_dirs(rec.folder);
 	for (i = 0; rc == 0 && i < n; i++) {
 		char dest[PATH_MAX * 2 + 300];
 		snprintf(dest, sizeof(dest), "%s/%s%s%s", rec.folder, files[i].parent, *files[i].parent ? "/" : "", base_name(files[i].source));
-		if (!test)
-			make_dirs(rec.folder);
 		rc = copy_path(files[i].source, dest, test);
 	}
 	free(files);

@@ -24,20 +24,19 @@ namespace CSDemo.Tests
             Directory.CreateDirectory(Dir);
             using (var w = new StreamWriter(Path.Combine(Dir, "recorders.txt")))
                 foreach (string line in lines)
-                    w.WriteLine(line + "|" + DiscName(line));
+                    w.WriteLine(line + "|" + DiscName(line.Split('|')[0], line.Split('|')[1]));
             Environment.SetEnvironmentVariable("RECLIBNET_RECORDERS", Path.Combine(Dir, "recorders.txt"));
         }
 
-        static string DiscName(string line)
+        static string DiscName(string machine, string drive)
         {
-            string[] f = line.Split('|');
-            return "disc-" + (f[0] == "" ? "local" : f[0]) + "-" + f[1];
+            return "disc-" + (machine == "" ? "local" : machine) + "-" + drive;
         }
 
         /// <summary>The disc folder of the recorder of that machine and drive.</summary>
         public string Disc(string machine, string drive)
         {
-            string path = Path.Combine(Dir, "disc-" + (machine == "" ? "local" : machine) + "-" + drive);
+            string path = Path.Combine(Dir, DiscName(machine, drive));
             Directory.CreateDirectory(path);
             return path;
         }
